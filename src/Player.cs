@@ -222,7 +222,8 @@ public class Player : MonoBehaviour {
 			transform.position = spawn.transform.position;
 		}
 		
-		minimap.ResetMinimap();
+		if(minimap)
+			minimap.ResetMinimap();
 		
 		
 		 // Sent to all so every copy restores full health.

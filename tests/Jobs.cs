@@ -100,8 +100,10 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void RespawningWithNoSpawnPointStaysParked () {
+	public void RespawningWithNoSpawnPointOrMinimapStaysParked () {
 		GameObject.FindGameObjectsWithTag("SpawnPoint").ToList().ForEach(Object.Destroy);
+		GameObject.Find("Minimap Camera").components.RemoveAll(c => c is Minimap);
+		Engine.Call(player, "Start");
 		Kill();
 		Vector3 parked = player.transform.position;
 		Scene.Step("3");
