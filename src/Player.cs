@@ -68,8 +68,8 @@ public class Player : MonoBehaviour {
 		if(!dead && networkView.isMine){//If this is the network's character, controll it
 			if(currentHealth <= 0){
 				//Player is dead
-				GameObject pain = Network.Instantiate(death_sound, transform.position,transform.rotation,1) as GameObject;
-		 		pain.GetComponent<AudioSource>().pitch+= Random.Range(-0.1f, 0.1f);
+				GameObject death = Network.Instantiate(death_sound, transform.position,transform.rotation,1) as GameObject;
+		 		death.GetComponent<AudioSource>().pitch+= Random.Range(-0.1f, 0.1f);
 				Debug.Log("Dying : " +currentHealth);
 				// lastHitIndex stays -1 until Damage has recorded a hitter.
 				Client.myClient.GetComponent<NetworkView>().RPC("GotKilled", RPCMode.All, playerIndex); 

@@ -21,8 +21,8 @@ public class SpawnFootPrint : MonoBehaviour {
 
 		// At most one print every 0.2 seconds while moving, alternating feet.
 		if(!Mathf.Approximately(GetComponent<Rigidbody>().velocity.sqrMagnitude, 0) && sincelast >= mintime){
-			GameObject shoot = Network.Instantiate(step_sound, transform.position, transform.rotation, 1) as GameObject;
-			shoot.GetComponent<AudioSource>().pitch += Random.Range(-0.1f, 0.1f);
+			GameObject step = Network.Instantiate(step_sound, transform.position, transform.rotation, 1) as GameObject;
+			step.GetComponent<AudioSource>().pitch += Random.Range(-0.1f, 0.1f);
 			
 			GameObject go = Network.Instantiate(foot_prefab, transform.position, transform.rotation, 1) as GameObject;
 			Color c = GetComponent<Player>().playercolor;
