@@ -58,7 +58,7 @@ public class Player : MonoBehaviour {
 		
 		
 		// Wraps the index into the 8 colours, so index 9 gets green.
-		playercolor = colorlist[playerIndex % 8];
+		playercolor = colorlist[playerIndex % colorlist.Length];
 		
 	}
 	
